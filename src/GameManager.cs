@@ -112,14 +112,14 @@ public class GameManager : MonoBehaviour
                 // Cleared before the timer starts so only one spawn timer runs at a time.
                 spawnable = false;    
                 
-                // The current delay is passed by value, and the coroutine shrinks nextDelay only
-                // for the following spawn.
-                StartCoroutine(NextSpawnDelay(nextDelay));    
-
                 Wall red = Instantiate(redWallPrefab, topSpawn.position, Quaternion.identity);    
                 red.SetSpeed(currentSpeed);    
                 Wall blue = Instantiate(blueWallPrefab, botSpawn.position, Quaternion.identity);    
                 blue.SetSpeed(currentSpeed);    
+
+                // The current delay is passed by value, and the coroutine shrinks nextDelay only
+                // for the following spawn.
+                StartCoroutine(NextSpawnDelay(nextDelay));    
             }
 
             //RED input    
