@@ -108,7 +108,7 @@ public class Component : Object
 {
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
-    public override string name { get => gameObject.name; set => gameObject.name = value; }
+    public override string name => gameObject.name;
     internal override bool destroyed => gone || gameObject.destroyed;
 }
 
