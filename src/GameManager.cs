@@ -96,7 +96,7 @@ public class GameManager : MonoBehaviour
             Debug.LogError("WTF?");
         // Ending stops spawning and wall movement; the next key press reloads the scene.
         ended = true;    
-        resetText.gameObject.SetActive(true);    
+        resetText.SetActive(true);    
     }
 
     byte playersDead = 0;    

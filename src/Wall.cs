@@ -22,7 +22,7 @@ public class Wall : MonoBehaviour
     {
         // Random.Range with int arguments excludes the maximum, so one of doors 0 to 2 is hidden
         // to form the gap.
-        doors[Random.Range(0, 3)].gameObject.SetActive(false);    
+        doors[Random.Range(0, 3)].SetActive(false);    
     }
 
     private void Update()

@@ -76,8 +76,6 @@ public class GameObject : Object
         PlayerLoop.objects.Add(this);
     }
 
-    public GameObject gameObject => this;
-
     GameObject parent => transform.parent?.gameObject;
 
     // Children go with their parent.
