@@ -30,14 +30,14 @@ public class SCALER : MonoBehaviour
 
         if(growing)    
         {
-            if (transform.localScale.x >= (maxScaleF))    
+            if (transform.localScale.x >= maxScaleF)    
             {
                 growing = false;    
             }
         }        
         else if (!growing)    
         {
-            if (transform.localScale.x < (minScaleF))    
+            if (transform.localScale.x < minScaleF)    
             {
                 growing = true;    
             }
